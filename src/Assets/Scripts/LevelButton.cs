@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class LevelButton : MonoBehaviour {
+
+    public int levelNum;
+    public int coins;
+    private Image starsImage;
+    private Text coinText;
+    private Text levelText;
+    public Image progressBar;
+
+    private void Start() {
+        Transform i = transform.Find("starsImage");
+        if (i) { starsImage = i.GetComponent<Image>(); }
+        Transform c = transform.Find("UnlockText");
+        if (c) { coinText = c.GetComponent<Text>(); coinText.text = coins.ToString(); }
+        levelText = transform.Find("Text").GetComponent<Text>();
+    }
+
+    private void Update() {
+        if (GetComponent<Button>().interactable) {
+            coinText.text = string.Empty;
+            levelText.enabled = true;
+            coinText.gameObject.SetActive(false);
+        } else {
+            coinText.text = coins.ToString();
+            coinText.gameObject.SetActive(true);
+            levelText.enabled = false;
+        }
+    }
+
+    public void SetStars(int s) {
+        float p = s * 1.0f / 3.0f;
+        if (starsImage) { starsImage.fillAmount = p; }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marker component: bootles carrying it can be captured
+public class EnableBootleCapture : MonoBehaviour
+{
+}
