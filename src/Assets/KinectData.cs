@@ -786,7 +786,7 @@ public class KinectData : MonoBehaviour
 	/// <summary>
 	/// Is the hand above the mid spine
 	/// </summary>
-	public void IsHandAboveMidSpine(int player, ref bool rHand, ref bool lHand)
+	public void IsHandAboveMidSpine(int player, out bool rHand, out bool lHand)
 	{
 		if (!kinect.EnableSpineP1)
 			kinect.EnableSpineP1 = true;

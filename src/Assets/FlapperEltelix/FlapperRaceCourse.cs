@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlapperEltelix;
 
 public class FlapperRaceCourse : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using FlapperEltelix;
 
 public class FlapperRacingGem : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BBBInterop;
 
 public class HoverPlayer : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BBBInterop;
 
 public class JetpackGameLogic : MonoBehaviour {
 	public JetpackPlayerControls player;		// Reference to a player for score tracking

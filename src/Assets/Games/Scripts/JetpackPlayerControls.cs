@@ -1,5 +1,4 @@
 using UnityEngine;
-using BBBInterop;
 
 public class JetpackPlayerControls : MonoBehaviour {
 	public int playerNum = 1;		// Player's in-game ID

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BBBInterop;
 
 public class JumperControl : MonoBehaviour {
 	public ParticleSystem trailPtcls;		// Particle to play from feet
@@ -113,7 +112,7 @@ public class JumperControl : MonoBehaviour {
 		if (jetpackSfx) {
 			SoundManager.instance.PlaySfx (jetpackSfx);
 		}
-		MyoGlobalLogger.logger.Log ("Rocket boost on");
+		GlobalLogger.logger.Log ("Rocket boost on");
 		rocketEnable = true;
 	}
 
@@ -122,7 +121,7 @@ public class JumperControl : MonoBehaviour {
 	 * having to land on a platform
 	 */
 	public void RocketPowerOff () {
-		MyoGlobalLogger.logger.Log ("Rocket boost off");
+		GlobalLogger.logger.Log ("Rocket boost off");
 		rocketEnable = false;
 		velY = jumpSpeed / 2f;		// To do slow descend in the air
 	}
@@ -135,7 +134,7 @@ public class JumperControl : MonoBehaviour {
 			SoundManager.instance.PlaySfx (springSfx);
 		}
 		velY = jumpSpeed * 2f;
-		MyoGlobalLogger.logger.Log ("Spring boost picked up!");
+		GlobalLogger.logger.Log ("Spring boost picked up!");
 	}
 
 	public float GetVelY () {

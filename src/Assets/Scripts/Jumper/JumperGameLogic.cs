@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Myo;
-using Myo.Common;
-using Myo.Training;
 using BBBInterface;
 
 using System.IO;
@@ -103,7 +100,7 @@ public class JumperGameLogic : MonoBehaviour
 		//load hi stuff
 		hiScore = this._resources.BestHeight;
 		hiScoreText.text = this._resources.Resources[8] + hiScore.ToString();
-		MyoGlobalLogger.logger.Log(String.Format("Start 1P game. Hi score: {0}", hiScore));
+		GlobalLogger.logger.Log(String.Format("Start 1P game. Hi score: {0}", hiScore));
 
 		//start game
 		StartCoroutine("GameLoop");
@@ -129,7 +126,7 @@ public class JumperGameLogic : MonoBehaviour
 			case GameState.PressEnter:
 				if (Input.GetKey(KeyCode.Return) || Input.GetKey(KeyCode.KeypadEnter))
 				{
-					MyoGlobalLogger.logger.Log("Player pressed enter");
+					GlobalLogger.logger.Log("Player pressed enter");
 					this._gameState = GameState.Countdown;
 					StartCoroutine(DoCountdown());
 				}
@@ -156,13 +153,13 @@ public class JumperGameLogic : MonoBehaviour
 				{
 					if(this._stage < 2)
 					{
-						MyoGlobalLogger.logger.Log("Received x press, going to stage " + (this._stage += 1));
+						GlobalLogger.logger.Log("Received x press, going to stage " + (this._stage += 1));
 						this.LoadNextStage();
 						this._gameState = GameState.PressEnter;
 					}
 					else
 					{
-						MyoGlobalLogger.logger.Log("Received x press, stopping game");
+						GlobalLogger.logger.Log("Received x press, stopping game");
 						this._gameState = GameState.Done;
 						StartCoroutine(DoDone());
 					}
@@ -175,7 +172,7 @@ public class JumperGameLogic : MonoBehaviour
 
 	void OnApplicationQuit()
 	{
-		MyoGlobalLogger.logger.Close();
+		GlobalLogger.logger.Close();
 	}
 
 	void LoadNextStage()
@@ -283,7 +280,7 @@ public class JumperGameLogic : MonoBehaviour
 		this.summaryText.text = this._resources.Resources[index];
 		this.Light.sprite = LightOnSprites[lightIndex];
 
-		MyoGlobalLogger.logger.Log("GO");
+		GlobalLogger.logger.Log("GO");
 
 		//set up the fist tutorial
 		this.handRestTutorial.SetActive(false);
@@ -322,14 +319,14 @@ public class JumperGameLogic : MonoBehaviour
 		summaryText.text = String.Format("{0}{1}{2}", this._resources.Resources[5], score.ToString("F0"), this._resources.Resources[6]);
 		summaryText.enabled = true;
 
-		MyoGlobalLogger.logger.Log(summaryText.text);
+		GlobalLogger.logger.Log(summaryText.text);
 
 		//save hi score if we have one
 		if (score > hiScore)
 		{
 			this._resources.BestHeight = score;
 			this._resources.SaveSettings();
-			MyoGlobalLogger.logger.Log(string.Format("Game over. New hi score: {0}", score));
+			GlobalLogger.logger.Log(string.Format("Game over. New hi score: {0}", score));
 		}
 
 		yield return new WaitForSeconds(5f);
@@ -398,14 +395,14 @@ public class JumperGameLogic : MonoBehaviour
 			this._resources.SaveSettings();
 			if (winSfx) SoundManager.instance.PlaySfx(winSfx);
 
-			MyoGlobalLogger.logger.Log(string.Format("Game over. New hi score: {0}", score));
+			GlobalLogger.logger.Log(string.Format("Game over. New hi score: {0}", score));
 		}
 		else
 		{
 			if (loseSfx) SoundManager.instance.PlaySfx(loseSfx);
 
 			summaryText.text = "You made it all the way up here!\nFinal Score: " + Mathf.RoundToInt(score);
-			MyoGlobalLogger.logger.Log(string.Format("Game over. Score: {0}", score));
+			GlobalLogger.logger.Log(string.Format("Game over. Score: {0}", score));
 		}
 		//summarize		
 		summaryText.enabled = true;

@@ -1,19 +1,19 @@
 using UnityEngine;
 using System.IO;
 
-public class MyoGlobalLogger
+public class GlobalLogger
 {
-	private static MyoGlobalLogger _logger;
+	private static GlobalLogger _logger;
 	private MyoDataLogger _dataLogger;
 	 
-	public static MyoGlobalLogger logger
+	public static GlobalLogger logger
 	{
 		get
 		{
 			if (_logger == null)
 			{
 				//attempt to create global logger
-				_logger = new MyoGlobalLogger();
+				_logger = new GlobalLogger();
 			}
 			return _logger;
 		}
@@ -23,7 +23,7 @@ public class MyoGlobalLogger
 		}
 	}
 	
-	public MyoGlobalLogger()
+	public GlobalLogger()
 	{
 		string logPath = Application.dataPath + "/Logs/";
 		try { Directory.CreateDirectory(logPath); }
