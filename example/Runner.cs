@@ -150,6 +150,12 @@ public class Runner
 
     void Show(string name)
     {
+        if (name == "selection")
+        {
+            GameObject selected = UnityEngine.EventSystems.EventSystem.current ? UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject : null;
+            Engine.Print("Show: selection " + (selected ? selected.name : "none"));
+            return;
+        }
         GameObject go = GameObject.Find(name);
         if (go == null) { Engine.Print("Show: " + name + " not found"); return; }
         Transform t = go.transform;

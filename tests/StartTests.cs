@@ -44,10 +44,10 @@ public class StartTests
         Assert.Contains(Engine.Lines, l => l.Contains("settings sent") && l.Contains("reach P1 True"));
     }
 
-    // one player, lost at 1 s, with music playing
+    // two players (a scene without music of its own), P1 lost at 1 s, with music playing
     static Runner StartPaused(bool remindAtOnce, params string[] more)
     {
-        string[] input = { "0 P1Found true", "0 P1LShoulder 0.3 0.5", "0 P1RShoulder 0.7 0.5", "0 P1RHand 0.7 0.2", "0.1 connect", "1 P1Found false" };
+        string[] input = { "0 NumPlayers 2", "0 P2Found true", "0 P1Found true", "0 P1LShoulder 0.3 0.5", "0 P1RShoulder 0.7 0.5", "0 P1RHand 0.7 0.2", "0.1 connect", "1 P1Found false" };
         Runner r = Helpers.Launch("OTHER", input.Concat(more).ToArray());
         if (remindAtOnce) Object.FindObjectOfType<Pauser>().delayHandRaiseReminder = 0;
         AudioSource music = SoundManager.instance.GetComponents<AudioSource>()[1];

@@ -65,7 +65,7 @@ public static partial class Scenes
         Make.Audio(sound); // sfx
         Make.Add<SoundManager>(sound);
 
-        Make.Add<GameDataManager>(Make.Go("GameDataManager", globals.transform));
+        Make.Add<GameDataManager>(Make.Go("GameDataManager", globals.transform), g => g.gameData = new GameData());
 
         GameObject frame = Make.Go("Video Frame", globals.transform);
         VideoFrameController video = Make.Add<VideoFrameController>(frame, v =>

@@ -33,6 +33,7 @@ public class MainMenu : MonoBehaviour {
         if (loopMusic) {
             SoundManager.instance.SetMusic(introMusic, loopMusic);
         }
+        menuEnabled = true;
         HighlightSelection();
         for (int i = 0; i < panels.Length; i++) {
             HidePanel(i);
