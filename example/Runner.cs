@@ -43,7 +43,7 @@ public class Runner
         r.events.Sort((a, b) => Num(a[0]).CompareTo(Num(b[0])));
 
         GlobalLogger.logger = new GlobalLogger();
-        r.logPath = new DirectoryInfo(Path.Combine(Application.dataPath, "Logs")).GetFiles("*.csv").OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
+        r.logPath = new DirectoryInfo(Path.Combine(Application.dataPath, "Logs")).GetFiles("*-Events.csv").OrderBy(f => f.Name).Last().FullName; // named by the time
 
         Scenes.Register();
         if (start.StartsWith("scene:"))

@@ -157,12 +157,12 @@ namespace UnityEngine
 
             HashSet<long> now = new HashSet<long>();
             for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+                for (int j = 0; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
                     Rigidbody2D ra = bodies[i], rb = bodies[j];
-                    if (ra == null && rb == null) continue;
-                    if (ra != null && ra == rb) continue;
+                    if (ra == null || (rb != null && j <= i)) continue; // each pair once, with a body in it
+                    if (ra == rb) continue;
                     Vector2 push;
                     if (!Overlap(a, b, out push)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
