@@ -143,9 +143,9 @@ public static partial class Scenes
         Make.Add<BoxCollider2D>(bush, c => c.isTrigger = true);
         Make.Add<FlapperTriggerSound>(bush, s => s.sfx = new[] { Make.Clip("rustle", 0.5f) });
 
-        GameObject exit = Make.Go("Exit", null, 21.5f, 0.75f);
+        GameObject exit = Make.Go("Exit", null, 21.5f, 0.5f);
         Make.SpriteRenderer(exit, new Color(1, 0.5f, 0));
-        Make.Add<BoxCollider2D>(exit, c => { c.isTrigger = true; c.size = new Vector2(4, 1.5f); });
+        Make.Add<BoxCollider2D>(exit, c => { c.isTrigger = true; c.size = new Vector2(4, 1); });
         Make.Add<FlapperExit>(exit);
     }
 
