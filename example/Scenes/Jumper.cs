@@ -55,7 +55,6 @@ public static partial class Scenes
             g.LightGroup = lights;
             g.Light = light;
             g.LightOnSprites = lightsOn;
-            g.LightOffSprite = Make.Sprite("LightOff");
             g.LevelPlatform = level;
             g.loseSfx = Make.Clip("lose");
             g.winSfx = Make.Clip("win");
