@@ -6,7 +6,7 @@ public static partial class Scenes
 {
     public static void RacerInfinite()
     {
-        Transform cam = RacerCam("Main Camera", 0).transform;
+        Transform cam = RacerCam("Main Camera").transform;
         cam.gameObject.tag = "MainCamera";
         RacerSceneryGenerator scenery = Make.Add<RacerSceneryGenerator>(Make.Go("SceneryGenerator", cam));
         scenery.setPieces = new[] { RacerProp("Trees", Color.green), RacerProp("Houses", new Color(0.5f, 0.5f, 0.5f)), RacerProp("Rocks", Color.black) };
@@ -26,7 +26,7 @@ public static partial class Scenes
         Transform ui = Make.Go("Canvas").transform;
         Make.Add<RacerInfiniteGameLogic>(Make.Go("GameLogic"), l =>
         {
-            l.trackPieces = new[] { RacerTrack("Track", 0), RacerTrack("Verge", 0) };
+            l.trackPieces = new[] { RacerTrack("Track"), RacerTrack("Verge") };
             l.playerControl = kart;
             l.scoreText = Make.Text("ScoreText", ui, "Score: 0");
             l.hiScoreText = Make.Text("HiScoreText", ui);
@@ -49,7 +49,7 @@ public static partial class Scenes
     public static void Racer2P()
     {
         RacerControl[] karts = { RacerKart("Kart1", 1, -2), RacerKart("Kart2", 2, 2) };
-        Transform[] cameras = { RacerCam("Camera1", 0, karts[0]).transform, RacerCam("Camera2", 0, karts[1]).transform };
+        Transform[] cameras = { RacerCam("Camera1", karts[0]).transform, RacerCam("Camera2", karts[1]).transform };
         RacerPlace(RacerBoostPrefab(), 0, 60);
         RacerPlace(RacerObstaclePrefab("Crate", new Color(0.6f, 0.4f, 0.2f), false), 4, 100);
 
@@ -74,7 +74,7 @@ public static partial class Scenes
 
     public static void Racer()
     {
-        RacerCam("Main Camera", 0).tag = "MainCamera";
+        RacerCam("Main Camera").tag = "MainCamera";
         RacerControl kart = RacerKart("Kart", 1, 0);
         Transform coin = RacerCoinPrefab(), crate = RacerObstaclePrefab("Crate", new Color(0.6f, 0.4f, 0.2f), false);
         for (int i = 0; i < 3; i++) RacerPlace(coin, 0, 30 + 10 * i);
@@ -125,17 +125,17 @@ public static partial class Scenes
         });
     }
 
-    static Camera RacerCam(string name, float y, RacerControl target = null)
+    static Camera RacerCam(string name, RacerControl target = null)
     {
-        GameObject cam = Make.Go(name, null, 0, y + 3);
-        cam.transform.position = new Vector3(0, y + 3, -10);
+        GameObject cam = Make.Go(name);
+        cam.transform.position = new Vector3(0, 3, -10);
         if (target) Make.Add<RacerCamera>(cam, c => { c.target = target.transform; c.yOffset = -3; });
         return Make.Add<Camera>(cam);
     }
 
-    static Transform RacerTrack(string name, float y)
+    static Transform RacerTrack(string name)
     {
-        GameObject track = Make.Go(name, null, 0, y);
+        GameObject track = Make.Go(name);
         Make.SpriteRenderer(track, new Color(0.5f, 0.5f, 0.5f));
         track.transform.localScale = new Vector3(10, 30, 1);
         return track.transform;
