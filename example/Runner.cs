@@ -160,8 +160,9 @@ public class Runner
         if (go == null) { Engine.Print("Show: " + name + " not found"); return; }
         Transform t = go.transform;
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-        Engine.Print(string.Format(CultureInfo.InvariantCulture, "Show: {0} position {1} rotation z {2:F1} scale {3}{4}", name, t.position, t.eulerAngles.z, t.localScale,
-            sr ? " colour " + sr.color : ""));
+        Image img = go.GetComponent<Image>();
+        Engine.Print(string.Format(CultureInfo.InvariantCulture, "Show: {0} position {1} rotation z {2:F1} scale {3}{4}{5}", name, t.position, t.eulerAngles.z, t.localScale,
+            sr ? " colour " + sr.color : "", img ? " image " + (img.enabled ? "shown" : "hidden") : ""));
     }
 
     /// <summary>The run's event log: GlobalLogger's CSV from this run's header on.</summary>

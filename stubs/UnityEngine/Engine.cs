@@ -331,7 +331,7 @@ namespace UnityEngine
         static void PrintException(Exception e)
         {
             Print(e.GetType().FullName + ": " + e.Message);
-            Print("  at " + (e.StackTrace ?? "").Split('\n')[0].Trim());
+            Print("  " + (e.StackTrace ?? "").Split('\n')[0].Trim());
         }
 
         // ---- coroutines and invokes ----
@@ -424,7 +424,6 @@ namespace UnityEngine
             GameObject copy = CopyTree(src, map);
             foreach (KeyValuePair<object, object> p in new List<KeyValuePair<object, object>>(map))
                 if (p.Key is Component) CopyFields(p.Key, p.Value, p.Key.GetType(), map);
-            copy.name = src.name + "(Clone)";
             if (parent != null) copy.transform.SetParent(parent, false);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
