@@ -52,7 +52,7 @@ public class JetpackTests
         r = Fly("9 P1AbsRHand 0.3 1.7 2");
         r.Run();
         Assert.True(Engine.quit);
-        Assert.DoesNotContain("try again", r.EventLog());
+        Assert.Equal(6, Object.FindObjectOfType<JetpackPlayerControls>().Score); // not reloaded
     }
 
     [Fact]
