@@ -18,7 +18,7 @@ public class Runner
     public const float TimeLimit = 300;
     static Dictionary<FieldInfo, object> initialStatics;
 
-    readonly List<string[]> events = new List<string[]>();
+    List<string[]> events = new List<string[]>();
     int next;
     bool stopped;
     string logPath;
@@ -40,7 +40,7 @@ public class Runner
             if (e[1] == "seed") UnityEngine.Random.InitState(int.Parse(e[2]));
             else r.events.Add(e);
         }
-        r.events.Sort((a, b) => Num(a[0]).CompareTo(Num(b[0])));
+        r.events = r.events.OrderBy(e => Num(e[0])).ToList(); // stable: lines at one time keep their order
 
         GlobalLogger.logger = new GlobalLogger();
         r.logPath = new DirectoryInfo(Path.Combine(Application.dataPath, "Logs")).GetFiles("*-Events.csv").OrderBy(f => f.Name).Last().FullName; // named by the time
