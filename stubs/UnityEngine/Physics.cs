@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity): plain 2D physics. Bodies integrate velocity, gravity, drag, forces
-// and torque; box and circle colliders send trigger and collision messages; a dynamic body does not pass into a
-// solid collider that has no dynamic body. Nothing more: no bounce, friction or stacking.
+// and torque; bodies joined by fixed joints move as one; box and circle colliders send trigger and collision
+// messages; a dynamic body does not pass into a solid collider that has no dynamic body. Nothing more: no bounce, friction or stacking.
 using System;
 using System.Collections.Generic;
 
@@ -58,7 +58,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds its body at the offset to the connected body that it had when joined.</summary>
+    /// <summary>Joins its body to the connected body at the offset they had when joined (see Physics2D.HoldJoints).</summary>
     public class FixedJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
@@ -66,14 +66,12 @@ namespace UnityEngine
         internal bool configured;
         internal Vector3 offset;
 
-        internal void Hold()
+        internal void Configure()
         {
-            if (!connectedBody) return;
+            if (configured || !connectedBody) return;
+            configured = true;
             Transform other = connectedBody.transform;
-            if (!configured) { configured = true; offset = Quaternion.Inverse(other.rotation) * (transform.position - other.position); }
-            transform.position = other.position + other.rotation * offset;
-            Rigidbody2D rb = GetComponent<Rigidbody2D>();
-            if (rb) rb.velocity = connectedBody.velocity;
+            offset = Quaternion.Inverse(other.rotation) * (transform.position - other.position);
         }
     }
 
@@ -148,8 +146,11 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            List<FixedJoint2D> joints = new List<FixedJoint2D>();
+            foreach (Object o in Engine.FindAll(typeof(FixedJoint2D))) if (((FixedJoint2D)o).enabled) joints.Add((FixedJoint2D)o);
+            foreach (FixedJoint2D j in joints) j.Configure();
             foreach (Object o in Engine.FindAll(typeof(Rigidbody2D))) ((Rigidbody2D)o).Integrate(dt);
-            foreach (Object o in Engine.FindAll(typeof(FixedJoint2D))) if (((FixedJoint2D)o).enabled) ((FixedJoint2D)o).Hold();
+            HoldJoints(joints);
 
             List<Collider2D> cols = Colliders();
             List<Rigidbody2D> bodies = new List<Rigidbody2D>();
@@ -195,6 +196,45 @@ namespace UnityEngine
             }
             touching.Clear();
             touching.UnionWith(now);
+        }
+
+        // Bodies joined by fixed joints move as one, each at its joint's offset: led by a kinematic body among them, else the first
+        static void HoldJoints(List<FixedJoint2D> joints)
+        {
+            Dictionary<Rigidbody2D, List<FixedJoint2D>> links = new Dictionary<Rigidbody2D, List<FixedJoint2D>>();
+            foreach (FixedJoint2D j in joints)
+            {
+                Rigidbody2D a = j.GetComponent<Rigidbody2D>(), b = j.connectedBody;
+                if (!a || !b) continue;
+                foreach (Rigidbody2D r in new[] { a, b })
+                {
+                    if (!links.ContainsKey(r)) links[r] = new List<FixedJoint2D>();
+                    links[r].Add(j);
+                }
+            }
+            HashSet<Rigidbody2D> placed = new HashSet<Rigidbody2D>();
+            List<Rigidbody2D> leaders = new List<Rigidbody2D>(links.Keys);
+            leaders.Sort((x, y) => (x.isKinematic ? 0 : 1).CompareTo(y.isKinematic ? 0 : 1));
+            foreach (Rigidbody2D lead in leaders)
+            {
+                if (!placed.Add(lead)) continue;
+                Queue<Rigidbody2D> queue = new Queue<Rigidbody2D>();
+                queue.Enqueue(lead);
+                while (queue.Count > 0)
+                {
+                    Rigidbody2D r = queue.Dequeue();
+                    foreach (FixedJoint2D j in links[r])
+                    {
+                        Rigidbody2D a = j.GetComponent<Rigidbody2D>(), b = j.connectedBody, other = r == a ? b : a;
+                        if (!placed.Add(other)) continue;
+                        queue.Enqueue(other);
+                        if (other.isKinematic) continue;
+                        if (other == a) other.transform.position = r.transform.position + r.transform.rotation * j.offset;
+                        else other.transform.position = r.transform.position - other.transform.rotation * j.offset;
+                        other.velocity = lead.velocity;
+                    }
+                }
+            }
         }
 
         static void Send(Collider2D a, Collider2D b, string message)
