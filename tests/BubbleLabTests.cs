@@ -29,19 +29,19 @@ public class BubbleLabTests
     static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
     [Fact]
-    public void BlocksHeldUpFireTheirColourAndThreeYellowsPop()
+    public void BlocksHeldUpFireTheirColourAndThreeRedsPop()
     {
-        List<string> input = Shots(new[] { "block 1 red -0.2 1.7 1.8", "block 1 yellow -0.2 1.7 1.8", "block 1 yellow -0.2 1.7 1.8" }).ToList();
+        List<string> input = Shots(new[] { "red", "red", "yellow", "red" }.Select(c => "block 1 " + c + " -0.2 1.7 1.8").ToArray()).ToList();
         input.Add("0.5 connect");
         Runner r = Helpers.Launch("BUBBLE_LAB", input.ToArray());
-        r.RunUntil(14);
+        r.RunUntil(17.5f);
         string log = r.EventLog();
         Assert.Contains("holding up a red block. Firing red bubble", log);
         Assert.Contains("holding up a yellow block. Firing yellow bubble", log);
-        Assert.Contains("There are 2 yellow bubbles connected. Destroying them", log);
+        Assert.Contains("There are 2 red bubbles connected. Destroying them", log);
         Assert.Equal(300, BlockShooterLogic.score);
         Assert.Equal("Score: 300", Text("ScoreText"));
-        Assert.Equal(26, Object.FindObjectsOfType<BlockShooterBubble>().Length); // 26 + 3 shots - 3 popped
+        Assert.Equal(27, Object.FindObjectsOfType<BlockShooterBubble>().Length); // 26 + 4 shots - 3 popped
     }
 
     [Fact]

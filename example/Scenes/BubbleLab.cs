@@ -61,7 +61,7 @@ public static partial class Scenes
         b.tag = "bubble";
         b.transform.localScale = new Vector3(0.8f, 0.8f, 1);
         Make.SpriteRenderer(b, colour);
-        Make.Add<Rigidbody2D>(b, r => { r.gravityScale = -1; r.drag = 1; r.freezeRotation = true; });
+        Make.Add<Rigidbody2D>(b, r => { r.gravityScale = 0; r.freezeRotation = true; });
         Make.Add<CircleCollider2D>(b);
         Make.Add<BlockShooterBubble>(b, s =>
         {
