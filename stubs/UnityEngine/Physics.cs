@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity): plain 2D physics. Bodies integrate velocity, gravity, drag, forces
 // and torque; bodies joined by fixed joints move as one; box and circle colliders send trigger and collision
-// messages; a dynamic body does not pass into a solid collider that has no dynamic body. Nothing more: no bounce, friction or stacking.
+// messages; a dynamic body does not pass into a solid collider that has no dynamic body. Nothing more: no bounce,
+// friction or stacking.
 using System;
 using System.Collections.Generic;
 
