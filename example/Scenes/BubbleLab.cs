@@ -26,7 +26,7 @@ public static partial class Scenes
 
         GameObject cannon = Make.Go("Cannon", null, 0, -4);
         Make.SpriteRenderer(cannon, new Color(0.5f, 0.5f, 0.5f));
-        Transform shootPtcl = Particles("ShootParticles");
+        Transform shootPtcl = Make.Particles("ShootParticles");
         Make.Add<BlockShooterControls>(cannon, c =>
         {
             c.bsdz = dz; c.ceiling = Make.Add<BlockShooterCeiling>(ceiling); c.bubblePrefab = bubbles; c.bubbleShootPtcl = shootPtcl;
@@ -66,7 +66,7 @@ public static partial class Scenes
         Make.Add<BlockShooterBubble>(b, s =>
         {
             s.color = colour;
-            s.ptcls = Particles("PopParticles");
+            s.ptcls = Make.Particles("PopParticles");
             s.popSfx = new[] { Make.Clip("pop 1", 0.3f), Make.Clip("pop 2", 0.3f) };
             GameObject popup = Make.Go("ScorePopup");
             Make.SpriteRenderer(popup, colour);
@@ -76,13 +76,5 @@ public static partial class Scenes
             s.scorePopup = Make.Prefab(popup.transform);
         });
         return Make.Prefab(b.transform);
-    }
-
-    static Transform Particles(string name)
-    {
-        GameObject p = Make.Go(name);
-        Make.Add<ParticleSystem>(p);
-        Make.Add<DestroyAfter>(p, d => d.timer = 1);
-        return Make.Prefab(p.transform);
     }
 }

@@ -42,7 +42,7 @@ public static partial class Scenes
             g.summaryText = Make.Text("SummaryText", canvas);
             g.followCamera = follow;
             g.fadeCG = Make.Ui<CanvasGroup>("Fade", canvas);
-            g.baddiePtcls = Particles("BaddiePtcls");
+            g.baddiePtcls = Make.Particles("BaddiePtcls");
             g.baddieSfx = Make.Clip("baddie", 0.5f);
             g.introMusic = new[] { Make.Clip("intro 1", 2), Make.Clip("intro 2", 2) };
             g.loopMusic = new[] { Make.Clip("loop 1", 20), Make.Clip("loop 2", 20) };
@@ -93,7 +93,7 @@ public static partial class Scenes
         Make.Add<JumperPlatform>(p, j =>
         {
             j.breakable = breakable;
-            if (breakable) { j.ptcls = Particles(name + "Ptcls"); j.breakSfx = Make.Clip("break", 0.5f); }
+            if (breakable) { j.ptcls = Make.Particles(name + "Ptcls"); j.breakSfx = Make.Clip("break", 0.5f); }
         });
         return Make.Prefab(p);
     }
@@ -104,13 +104,5 @@ public static partial class Scenes
         b.tag = "Baddie";
         Make.SpriteRenderer(b, new Color(1, 0, 1));
         return Make.Prefab(b).transform;
-    }
-
-    static Transform Particles(string name)
-    {
-        GameObject p = Make.Go(name);
-        Make.Add<ParticleSystem>(p);
-        Make.Add<DestroyAfter>(p, d => d.timer = 1);
-        return Make.Prefab(p).transform;
     }
 }

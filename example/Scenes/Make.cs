@@ -60,6 +60,15 @@ public static class Make
         return Add<SpriteRenderer>(go, r => { r.sprite = Sprite(go.name); r.color = colour; });
     }
 
+    /// <summary>A particles prefab that removes itself after a second.</summary>
+    public static Transform Particles(string name)
+    {
+        GameObject p = Go(name);
+        Add<ParticleSystem>(p);
+        Add<DestroyAfter>(p, d => d.timer = 1);
+        return Prefab(p.transform);
+    }
+
     /// <summary>A prefab: made outside the scene, only cloned.</summary>
     public static T Prefab<T>(T obj) where T : UnityEngine.Object { return Engine.Prefab(obj); }
 }
