@@ -12,6 +12,7 @@ public class BlockBuilderChallenge : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
+        KinectData.instance.InitColourProfiles(0.4f, 0.1f, true);
         StartCoroutine("GameLoop");
     }
 
