@@ -11,6 +11,7 @@ public class BlockyDefenderControls : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        KinectData.instance.InitColourProfiles(0.2f, 0.6f, true);
         blockColours = new int[cannons.Length];
         for(int i = 0; i < blockColours.Length; i++)
         {

@@ -10,6 +10,7 @@ public class BlockyPaintingLogic : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        KinectData.instance.InitColourProfiles(0.2f, 0.6f, true);
 	
 	}
 	

@@ -6,6 +6,7 @@ public class BlockyMazeLogic : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        KinectData.instance.InitColourProfiles(0.2f, 0.6f, true);
         gates = FindObjectsOfType<BlockyGate>();
 	}
 	
