@@ -162,10 +162,10 @@ public class Runner
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
         Image img = go.GetComponent<Image>();
         Engine.Print(string.Format(CultureInfo.InvariantCulture, "Show: {0} position {1} rotation z {2:F1} scale {3}{4}{5}", name, t.position, t.eulerAngles.z, t.localScale,
-            sr ? " colour " + sr.color : "", img ? " image " + (img.enabled ? "shown" : "hidden") : ""));
+            sr ? " colour " + sr.color : "", img ? " image " + (img.enabled ? "shown" : "hidden") + " fill " + img.fillAmount.ToString("F2", CultureInfo.InvariantCulture) : ""));
     }
 
-    /// <summary>The run's event log: GlobalLogger's CSV from this run's header on.</summary>
+    /// <summary>The run's event log: GlobalLogger's CSV from this run's header on. It closes the log: read it at the end of a run.</summary>
     public string EventLog()
     {
         GlobalLogger.logger.Close();
