@@ -92,8 +92,6 @@ public static partial class Scenes
         stopwatch.loop = true;
         stopwatch.playOnAwake = true;
         stopwatch.volume = 0;
-        GameObject splosion = Make.Go("SmokeSplosion");
-        Make.Add<DestroyAfter>(splosion, d => d.timer = 1);
-        smoke = Make.Prefab(splosion).transform;
+        smoke = Make.Particles("SmokeSplosion");
     }
 }

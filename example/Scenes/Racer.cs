@@ -160,17 +160,12 @@ public static partial class Scenes
         return Make.Prefab(prop).transform;
     }
 
-    static ParticleSystem RacerImpact(string name)
-    {
-        return Make.Prefab(Make.Add<ParticleSystem>(Make.Go(name)));
-    }
-
     static Transform RacerCoinPrefab()
     {
         GameObject coin = Make.Go("Coin");
         Make.SpriteRenderer(coin, Color.yellow);
         Make.Add<CircleCollider2D>(coin, c => { c.isTrigger = true; c.radius = 0.5f; });
-        Make.Add<RacerCoin>(coin, c => { c.impactSfx = Make.Clip("coin", 0.5f); c.impactPtcls = RacerImpact("CoinSparkle").transform; });
+        Make.Add<RacerCoin>(coin, c => { c.impactSfx = Make.Clip("coin", 0.5f); c.impactPtcls = Make.Particles("CoinSparkle"); });
         Make.Add<RacerGrowFromZero>(coin);
         return Make.Prefab(coin).transform;
     }
@@ -180,7 +175,7 @@ public static partial class Scenes
         GameObject ob = Make.Go(name);
         Make.SpriteRenderer(ob, colour);
         Make.Add<BoxCollider2D>(ob, c => { c.isTrigger = true; c.size = new Vector2(1.5f, 1.5f); });
-        Make.Add<RacerObstacle>(ob, o => { o.damage = 25; o.impactSfx = Make.Clip("smash", 0.5f); o.impactPtcls = RacerImpact("Debris").transform; });
+        Make.Add<RacerObstacle>(ob, o => { o.damage = 25; o.impactSfx = Make.Clip("smash", 0.5f); o.impactPtcls = Make.Particles("Debris"); });
         if (moving) Make.Add<Animator>(ob); // its side-to-side animation
         return Make.Prefab(ob).transform;
     }
