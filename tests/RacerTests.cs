@@ -67,7 +67,7 @@ public class RacerTests
     }
 
     [Fact]
-    public void TheTrackFinishShowsCompletedThenLoadsTheTitle()
+    public void TheTrackEndsCompletedOrFailedThenLoadsTheTitle()
     {
         Runner r = Helpers.Launch("scene:Racer", Input("racer-track.txt"));
         r.RunUntil(19);
@@ -78,6 +78,15 @@ public class RacerTests
         Assert.Equal("Score: 3", logic.scoreText.text);
         Assert.Equal(200, logic.racerIcon.transform.localPosition.y, 0); // the top of the progress bar
         r.Run();
-        Assert.Contains(Engine.Lines, l => l.Contains("'RacerTitle'"));
+        Assert.EndsWith("Loaded scene 6 \"RacerTitle\"", Assert.Single(Engine.Lines, l => l.Contains("RacerTitle"))); // no refusals
+
+        r = Helpers.Launch("scene:Racer", Input("racer-track-failed.txt"));
+        r.RunUntil(16);
+        logic = Object.FindObjectOfType<RacerGameLogic>();
+        Assert.Equal(0, Hearts(logic.heartImages)); // every crate
+        Assert.Equal(Vector3.zero, logic.failedText.transform.localPosition);
+        Assert.NotEqual(Vector3.zero, logic.completedText.transform.localPosition);
+        r.Run();
+        Assert.Equal("RacerTitle", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

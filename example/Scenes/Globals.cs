@@ -13,7 +13,7 @@ public static partial class Scenes
     /// <summary>The build's scene list: the first scene, then each game's scenes by the names InitGame uses.</summary>
     public static readonly string[] BuildList = {
         "Init", "MainMenu", "Avatar",
-        "RacerInfinite", "Racer2P", "Racer", "Matching", "Jumper", "BlockFillPrototype", "JetpackSingleplayer",
+        "RacerInfinite", "Racer2P", "Racer", "RacerTitle", "Matching", "Jumper", "BlockFillPrototype", "JetpackSingleplayer",
         "BlockShooter", "FlapperPrototype", "BlockBuilder", "BlockBuilderMultiplayer", "BlockBuilderChallenge",
         "PowerWasher", "BlockyDefender", "BlockyMaze", "BlockyPainting", "BlockyPlayer",
     };

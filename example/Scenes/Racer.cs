@@ -80,6 +80,7 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++) RacerPlace(coin, 0, 30 + 10 * i);
         RacerPlace(crate, 0, 80);
         RacerPlace(crate, 4, 100);
+        RacerPlace(crate, 4, 120);
 
         Transform ui = Make.Go("Canvas").transform;
         Make.Add<RacerGameLogic>(Make.Go("GameLogic"), l =>
@@ -100,6 +101,9 @@ public static partial class Scenes
             l.failSfx = Make.Clip("fail", 2);
         });
     }
+
+    /// <summary>The scene the track ends in: no script of src/ belongs to it, the globals stay.</summary>
+    public static void RacerTitle() { }
 
     static RacerControl RacerKart(string name, int player, float x)
     {
