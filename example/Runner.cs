@@ -161,8 +161,10 @@ public class Runner
         Transform t = go.transform;
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
         Image img = go.GetComponent<Image>();
-        Engine.Print(string.Format(CultureInfo.InvariantCulture, "Show: {0} position {1} rotation z {2:F1} scale {3}{4}{5}", name, t.position, t.eulerAngles.z, t.localScale,
-            sr ? " colour " + sr.color : "", img ? " image " + (img.enabled ? "shown" : "hidden") + " fill " + img.fillAmount.ToString("F2", CultureInfo.InvariantCulture) : ""));
+        AudioSource audio = go.GetComponent<AudioSource>();
+        Engine.Print(string.Format(CultureInfo.InvariantCulture, "Show: {0} position {1} rotation z {2:F1} scale {3}{4}{5}{6}", name, t.position, t.eulerAngles.z, t.localScale,
+            sr ? " colour " + sr.color : "", img ? " image " + (img.enabled ? "shown" : "hidden") + " fill " + img.fillAmount.ToString("F2", CultureInfo.InvariantCulture) : "",
+            audio ? " audio " + (audio.isPlaying ? "playing" : "stopped") + " volume " + audio.volume.ToString(CultureInfo.InvariantCulture) : ""));
     }
 
     /// <summary>The run's event log: GlobalLogger's CSV from this run's header on. It closes the log: read it at the end of a run.</summary>

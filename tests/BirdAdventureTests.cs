@@ -93,6 +93,7 @@ public class BirdAdventureTests
         Assert.Equal("resumed", r.Client.GamePlay); // a flap
 
         r.RunUntil(8);
+        Assert.Single(Engine.Lines, l => l.EndsWith("game play resumed")); // once, while flying on
         Put("Exit");
         Engine.Step(); // at rest in it
         Assert.Equal("ended", r.Client.GamePlay);

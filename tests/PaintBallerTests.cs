@@ -34,6 +34,7 @@ public class PaintBallerTests
         Assert.Contains("Game over. New hi score: 8", log);
         Assert.Equal(8, PlayerPrefs.GetInt("Expressionist_3_hiscore"));
         Assert.Contains("ScoreText: Score: 8", r.Screen());
+        Assert.Contains("FinalScoreText: New High Score! / 8", r.Screen()); // End ran once
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class RacerTests
         Assert.Equal(200, PlayerPrefs.GetFloat("RacerHiScore_" + KinectData.instance.GetPlayerID(1)));
         r.Run();
         Assert.True(Engine.quit);
+        Assert.Equal("New High Score\n200!", logic.failedText.text); // Death ran once
         Assert.Contains("Game over. New hi score: 200", r.EventLog());
     }
 

@@ -41,7 +41,9 @@ public static partial class Scenes
         {
             GameObject b = Make.Go("Bootle");
             Make.SpriteRenderer(b, Color.white);
-            Make.Audio(b, "swipe", 2).loop = true;
+            AudioSource swipe = Make.Audio(b, "swipe", 2);
+            swipe.loop = true;
+            swipe.playOnAwake = true;
             Make.Add<MatchingBootleProperties>(b, p => { p.maxSpeed = 20; p.maxAcc = 50; });
             Make.Add<MatchingChangeSprite>(b, s => s.sprites = new[] { Make.Sprite("bootle " + i + " a"), Make.Sprite("bootle " + i + " b") });
             bootles[i] = b.transform;
@@ -74,6 +76,8 @@ public static partial class Scenes
             g.switchHandsSfx = Make.Clip("switch hands");
             g.stopwatchAudio = Make.Audio(Make.Go("Stopwatch", ui), "ticking", 1);
             g.stopwatchAudio.loop = true;
+            g.stopwatchAudio.playOnAwake = true;
+            g.stopwatchAudio.volume = 0;
         });
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : MonoBehaviour // woken as a script is, so playOnAwake plays
     {
         public AudioClip clip;
         public float volume = 1;

@@ -96,6 +96,7 @@ public class FlapperControls : MonoBehaviour
 			if(paused)
 			{
 				KinectData.instance.ResumeGame();
+				paused = false;
 			}
 		}
 	}

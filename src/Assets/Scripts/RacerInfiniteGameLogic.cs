@@ -76,7 +76,7 @@ public class RacerInfiniteGameLogic : MonoBehaviour {
 
 	IEnumerator GameLoop()
 	{
-		while(true)
+		while(!exiting)
 		{
 			yield return StartCoroutine(state);
 			yield return null;

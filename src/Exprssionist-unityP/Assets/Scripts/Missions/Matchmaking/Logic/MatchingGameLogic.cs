@@ -141,7 +141,7 @@ public class MatchingGameLogic : MonoBehaviour {
     //State Machine procedure
 	private IEnumerator MatchingGame()
 	{
-		while (true)
+		while (!exiting)
 		{
 			yield return StartCoroutine(state);
 			yield return null;
