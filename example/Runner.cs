@@ -84,7 +84,8 @@ public class Runner
                     if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<")) initialStatics[f] = f.GetValue(null);
             }
         }
-        if (GlobalLogger.logger != null) GlobalLogger.logger.Close();
+        GlobalLogger open = (GlobalLogger)typeof(GlobalLogger).GetField("_logger", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null); // not the getter: it makes one
+        if (open != null) open.Close();
         foreach (KeyValuePair<FieldInfo, object> p in initialStatics) p.Key.SetValue(null, p.Value);
         UnityEngine.EventSystems.EventSystem.current = null;
     }

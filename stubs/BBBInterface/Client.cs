@@ -70,7 +70,7 @@ namespace BBBInterface
         public readonly List<ColourProfile> ColourProfiles = new List<ColourProfile>();
         /// <summary>The blocks that the camera sees, per player (1, 2), with their colour.</summary>
         public readonly List<KeyValuePair<Color, Block>>[] Blocks = { null, new List<KeyValuePair<Color, Block>>(), new List<KeyValuePair<Color, Block>>() };
-        public int SettingsSent, CoinsP1, CoinsP2;
+        public int SettingsSent;
         public string GamePlay = "none";
 
         bool p1WasFound, p2WasFound;
@@ -98,8 +98,8 @@ namespace BBBInterface
         public void PauseGamePlay() { GamePlay = "paused"; Log("game play paused"); }
         public void ResumeGamePlay() { GamePlay = "resumed"; Log("game play resumed"); }
         public void EndGamePlay() { GamePlay = "ended"; Log("game play ended"); }
-        public void NumberOfCoinsP1Collected(int coins) { CoinsP1 += coins; Log("P1 collected " + coins + " coins"); }
-        public void NumberOfCoinsP2Collected(int coins) { CoinsP2 += coins; Log("P2 collected " + coins + " coins"); }
+        public void NumberOfCoinsP1Collected(int coins) { Log("P1 collected " + coins + " coins"); }
+        public void NumberOfCoinsP2Collected(int coins) { Log("P2 collected " + coins + " coins"); }
 
         public void AddColourProfile(ColourProfile profile) { profile.client = this; ColourProfiles.Add(profile); }
         public void InitializeColourDetection() { Log("colour detection initialized with " + ColourProfiles.Count + " profiles"); }

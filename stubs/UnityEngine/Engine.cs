@@ -77,7 +77,6 @@ namespace UnityEngine
                 if (!go.dontDestroy) DestroyNow(go);
             SceneManager.active = new Scene { name = scenes[index].Key, buildIndex = index };
             Print("Loaded scene " + index + " \"" + scenes[index].Key + "\"");
-            Time.timeSinceLevelLoadStart = Time.time;
             Build(scenes[index].Value);
         }
 
@@ -85,7 +84,6 @@ namespace UnityEngine
         public static void Step()
         {
             frameCount++;
-            Time.unscaledDeltaTime = 0.02f;
             Time.realtimeSinceStartup += 0.02f;
             Time.deltaTime = 0.02f * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -397,11 +395,6 @@ namespace UnityEngine
             invocations.RemoveAll(i => i.target == (object)b && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour b, string method)
-        {
-            return invocations.Exists(i => i.target == (object)b && i.method == method);
-        }
-
         static void RunInvocations()
         {
             foreach (Invocation i in invocations.ToArray())
@@ -434,7 +427,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
             GameObject go = new GameObject(src.name, src.transform.GetType());
-            go.tag = src.tag; go.layer = src.layer; go.activeSelf_ = src.activeSelf_;
+            go.tag = src.tag; go.activeSelf_ = src.activeSelf_;
             map[src] = go;
             map[src.transform] = go.transform;
             Transform t = go.transform;
@@ -504,23 +497,16 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
-        internal static float timeSinceLevelLoadStart;
-        public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
-        public static int frameCount { get { return Engine.frameCount; } }
-        internal static void Reset() { time = 0; deltaTime = 0; unscaledDeltaTime = 0; realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; timeScale = 1; timeSinceLevelLoadStart = 0; }
+        internal static void Reset() { time = 0; deltaTime = 0; realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; timeScale = 1; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Print("Debug.Log: " + message); }
-        public static void LogWarning(object message) { Engine.Print("Warning: " + message); }
         public static void LogError(object message) { Engine.Print("Error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
@@ -573,14 +559,12 @@ namespace UnityEngine
         }
         static void Set(string key, string value) { Prefs[key] = value; File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(prefs)); }
         static string Get(string key) { string v; return Prefs.TryGetValue(key, out v) ? v : null; }
-        public static bool HasKey(string key) { return Get(key) != null; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { string v = Get(key); return v == null ? defaultValue : int.Parse(v); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static float GetFloat(string key) { return GetFloat(key, 0); }
         public static float GetFloat(string key, float defaultValue) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void Save() { }
     }
 
     public enum KeyCode

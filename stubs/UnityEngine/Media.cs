@@ -8,10 +8,9 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int frequency { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency, frequency = frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float spatialBlend;
         public AudioRolloffMode rolloffMode;
@@ -33,26 +31,19 @@ namespace UnityEngine
 
         float Elapsed { get { return (paused ? pausedAt : Time.realtimeSinceStartup) - startedAt; } }
         public bool isPlaying { get { return playing && !paused && clip != null && (loop || Elapsed < clip.length); } }
-        public float time { get { return clip == null || !playing ? 0 : (loop ? Elapsed % clip.length : Math.Min(Elapsed, clip.length)); } }
 
         void Awake() { if (playOnAwake && clip != null) Play(); }
         public void Play() { playing = true; paused = false; startedAt = Time.realtimeSinceStartup; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.realtimeSinceStartup; } }
         public void UnPause() { if (paused) { paused = false; startedAt += Time.realtimeSinceStartup - pausedAt; } }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
-    /// <summary>Holds the parameters and the triggers set (in order); no animation runs.</summary>
+    /// <summary>Holds the triggers set (in order); no animation runs.</summary>
     public class Animator : Behaviour
     {
-        public float speed = 1;
         public readonly List<string> triggers = new List<string>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
     }
 
     public class ParticleSystem : Component
@@ -78,11 +69,10 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         byte[] data;
-        public TextureFormat format { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.width = width; this.height = height; this.format = format;
+            this.width = width; this.height = height;
             data = new byte[width * height * (format == TextureFormat.Alpha8 ? 1 : 4)];
         }
         public byte[] GetRawTextureData() { return data; }
@@ -101,14 +91,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
         public float pixelsPerUnit = 100;
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
     }
 
@@ -118,7 +106,6 @@ namespace UnityEngine
         public Texture mainTexture;
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture t) { textures[name] = t; }
-        public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
     }
 
     public class Renderer : Component
@@ -135,8 +122,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-        public int sortingOrder;
+        public bool flipX;
         public override Bounds bounds
         {
             get
@@ -150,7 +136,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public Color backgroundColor;
         public static Camera main
         {
             get
@@ -159,18 +144,6 @@ namespace UnityEngine
                     if (((Camera)o).enabled && ((Camera)o).CompareTag("MainCamera")) return (Camera)o;
                 return null;
             }
-        }
-        float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
-        /// <summary>Orthographic: screen pixels to the world plane.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x / Screen.width * 2 - 1) * HalfWidth, c.y + (p.y / Screen.height * 2 - 1) * orthographicSize, c.z + p.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / HalfWidth + 1) * 0.5f * Screen.width, ((p.y - c.y) / orthographicSize + 1) * 0.5f * Screen.height, p.z - c.z);
         }
     }
 }

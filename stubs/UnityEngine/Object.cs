@@ -27,15 +27,10 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, position, rotation, parent); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, null, null, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, position, rotation, parent); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, null, null, parent); }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -58,7 +53,6 @@ namespace UnityEngine
         internal bool dontDestroy;
         internal bool prefab;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -74,7 +68,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelf_; } }
         public bool activeInHierarchy { get { return activeSelf_ && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         internal bool IsPrefab { get { return transform.root.gameObject.prefab; } }
@@ -87,8 +80,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
@@ -99,7 +90,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c; return null; }
         public T GetComponent<T>() { foreach (Component c in components) if (!c.destroyed && c is T) return (T)(object)c; return default(T); }
         public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in components) if (!c.destroyed && c is T) l.Add((T)(object)c); return l.ToArray(); }
         public T GetComponentInChildren<T>() { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : default(T); }
@@ -122,8 +112,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -150,7 +138,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) { foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) return go; return null; }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { List<GameObject> l = new List<GameObject>(); foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) l.Add(go); return l.ToArray(); }
 
         /// <summary>A primitive shape: here an object with a Renderer and a collider (nothing is drawn).</summary>
@@ -172,16 +159,10 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.tag == t; }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -192,10 +173,7 @@ namespace UnityEngine
             get { return enabled_; }
             set { if (enabled_ == value) return; enabled_ = value; Engine.EnabledChanged(this); }
         }
-        public bool isActiveAndEnabled { get { return enabled_ && go.activeInHierarchy; } }
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -206,7 +184,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return parent_; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -238,7 +215,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -279,17 +255,10 @@ namespace UnityEngine
                 rotation = new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
             }
         }
-
-        public void Translate(Vector3 t) { Translate(t, Space.Self); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? rotation * t : t; }
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
@@ -312,8 +281,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -339,22 +306,13 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.stack.Contains(routine)); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

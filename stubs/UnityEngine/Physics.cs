@@ -7,12 +7,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f;
         public float bounciness;
     }
 
@@ -29,15 +25,13 @@ namespace UnityEngine
         Vector2 force;
         float torque;
 
-        public RigidbodyType2D bodyType { get { return isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } set { isKinematic = value != RigidbodyType2D.Dynamic; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         internal bool Dynamic { get { return !isKinematic; } }
 
-        public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-        public void AddForce(Vector2 f, ForceMode2D mode)
+        public void AddForce(Vector2 f)
         {
             if (isKinematic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+            force += f;
         }
         public void AddTorque(float t) { if (!isKinematic) torque += t; }
         public void MovePosition(Vector2 p) { position = p; }
@@ -86,7 +80,6 @@ namespace UnityEngine
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
         internal virtual bool IsCircle { get { return false; } }
         internal float Radius { get { return HalfSize.x; } }
-        public Bounds bounds { get { return new Bounds(Center, HalfSize * 2); } }
 
         public bool OverlapPoint(Vector2 p)
         {
@@ -112,19 +105,14 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-        public Transform transform { get { return collider ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -183,9 +171,8 @@ namespace UnityEngine
                     else if (dynB && !dynA) Resolve(rb, push);
                     if (entered)
                     {
-                        Vector2 rel = (rb != null ? rb.velocity : Vector2.zero) - (ra != null ? ra.velocity : Vector2.zero);
-                        SendCollision(a, b, rel);
-                        SendCollision(b, a, -rel);
+                        SendCollision(a, b);
+                        SendCollision(b, a);
                     }
                 }
             foreach (long key in touching)
@@ -244,9 +231,9 @@ namespace UnityEngine
             if (a && b) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
         }
 
-        static void SendCollision(Collider2D self, Collider2D other, Vector2 rel)
+        static void SendCollision(Collider2D self, Collider2D other)
         {
-            if (self && other) self.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other, otherCollider = self, relativeVelocity = rel }, SendMessageOptions.DontRequireReceiver);
+            if (self && other) self.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other }, SendMessageOptions.DontRequireReceiver);
         }
 
         // Pushes the dynamic body out the shortest way and zeroes its velocity into the collider
@@ -324,7 +311,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             RaycastHit2D best = new RaycastHit2D();
@@ -333,7 +319,7 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders())
             {
                 float t = RayDistance(c, origin, dir);
-                if (t >= 0 && t <= bestT) { bestT = t; best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t }; }
+                if (t >= 0 && t <= bestT) { bestT = t; best = new RaycastHit2D { collider = c }; }
             }
             return best;
         }
