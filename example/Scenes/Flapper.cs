@@ -19,7 +19,7 @@ public static partial class Scenes
         SpriteRenderer[] wingSr = { Make.SpriteRenderer(lw, Color.blue), Make.SpriteRenderer(rw, Color.blue) };
         Make.Add<Rigidbody2D>(bird, b => { b.mass = 2; b.drag = 1; b.freezeRotation = true; });
         Make.Add<CircleCollider2D>(bird);
-        Make.Add<AudioSource>(bird, a => { a.clip = Make.Clip("wings"); a.loop = true; a.volume = 0; });
+        Make.Loop(bird, "wings", 1, 0);
         Make.Add<FlapperControls>(bird, c => { c.leftWing = lw.transform; c.rightWing = rw.transform; c.startingPositions = new[] { Make.Go("StartPosition", null, 0, 0.5f).transform }; });
         Make.Add<FlapperCollisionSound>(bird, s => s.sfx = new[] { Make.Clip("bump", 0.3f) });
 

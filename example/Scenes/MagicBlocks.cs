@@ -88,10 +88,7 @@ public static partial class Scenes
         intro = Make.Ui<Animator>("IntroPanel", canvas);
         outro = Make.Ui<Animator>("OutroPanel", canvas);
         fade = Make.Ui<CanvasGroup>("Fade", canvas, g => g.alpha = 1);
-        AudioSource stopwatch = Make.Audio(logic, "stopwatch", 1);
-        stopwatch.loop = true;
-        stopwatch.playOnAwake = true;
-        stopwatch.volume = 0;
+        Make.Loop(logic, "stopwatch", 1, 0);
         smoke = Make.Particles("SmokeSplosion");
     }
 }

@@ -47,6 +47,12 @@ public static class Make
         return Add<AudioSource>(go, a => { a.playOnAwake = false; if (clip != null) a.clip = Clip(clip, seconds); });
     }
 
+    /// <summary>An AudioSource that plays its clip, looping, from the scene's start (the scripts change only its volume).</summary>
+    public static AudioSource Loop(GameObject go, string clip, float seconds, float volume)
+    {
+        return Add<AudioSource>(go, a => { a.clip = Clip(clip, seconds); a.loop = true; a.volume = volume; });
+    }
+
     /// <summary>Placeholder art: a plain square sprite, one unit wide.</summary>
     public static Sprite Sprite(string name, float pixels = 100)
     {

@@ -41,9 +41,7 @@ public static partial class Scenes
         {
             GameObject b = Make.Go("Bootle");
             Make.SpriteRenderer(b, Color.white);
-            AudioSource swipe = Make.Audio(b, "swipe", 2);
-            swipe.loop = true;
-            swipe.playOnAwake = true;
+            Make.Loop(b, "swipe", 2, 1);
             Make.Add<MatchingBootleProperties>(b, p => { p.maxSpeed = 20; p.maxAcc = 50; });
             Make.Add<MatchingChangeSprite>(b, s => s.sprites = new[] { Make.Sprite("bootle " + i + " a"), Make.Sprite("bootle " + i + " b") });
             bootles[i] = b.transform;
@@ -74,10 +72,7 @@ public static partial class Scenes
             g.cheeringSfx = Make.Clip("cheering", 2);
             g.completeSfx = Make.Clip("complete");
             g.switchHandsSfx = Make.Clip("switch hands");
-            g.stopwatchAudio = Make.Audio(Make.Go("Stopwatch", ui), "ticking", 1);
-            g.stopwatchAudio.loop = true;
-            g.stopwatchAudio.playOnAwake = true;
-            g.stopwatchAudio.volume = 0;
+            g.stopwatchAudio = Make.Loop(Make.Go("Stopwatch", ui), "ticking", 1, 0);
         });
     }
 }
