@@ -19,8 +19,11 @@ public class JetpackTests
     public void PassingObstaclesScoresOneEachAndAnObstacleKillsThenTheGameExits()
     {
         Runner r = Fly();
-        r.RunUntil(8.5f);
+        r.RunUntil(2.5f);
         JetpackPlayerControls p = Object.FindObjectOfType<JetpackPlayerControls>();
+        AudioSource rocket = p.GetComponent<AudioSource>();
+        Assert.True(rocket.isPlaying && rocket.volume == 0.5f); // boosting: the rocket is heard
+        r.RunUntil(8.5f);
         Assert.Equal(6, p.Score);
         Assert.False(p.Dead);
         r.Run();

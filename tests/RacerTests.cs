@@ -23,6 +23,7 @@ public class RacerTests
         RacerControl kart = logic.playerControl;
         Assert.Equal(1, kart.Coin);
         Assert.Equal(3, Hearts(logic.heartImages));
+        Assert.True(kart.GetComponents<AudioSource>()[0].isPlaying); // the engine loop
         r.RunUntil(26);
         Assert.Equal("Score: 200", logic.scoreText.text); // the coin in the lane steered to
         Assert.Equal(-2, kart.transform.position.x, 0);

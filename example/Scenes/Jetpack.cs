@@ -11,7 +11,7 @@ public static partial class Scenes
         Make.SpriteRenderer(player, Color.white);
         Make.Add<Rigidbody2D>(player, b => { b.gravityScale = 0; b.drag = 5; b.freezeRotation = true; });
         Make.Add<BoxCollider2D>(player, c => c.size = new Vector2(0.8f, 0.8f));
-        Make.Audio(player, "rocket", 2).loop = true;
+        Make.Loop(player, "rocket", 2, 0);
         GameObject jetpack = Make.Go("Jetpack", player.transform, -0.4f, 0);
         GameObject fire = Make.Go("Fire", jetpack.transform, 0, -0.5f);
         GameObject death = Make.Go("DeathParticles");

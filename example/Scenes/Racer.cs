@@ -112,8 +112,8 @@ public static partial class Scenes
         Make.SpriteRenderer(kart, player == 1 ? Color.red : Color.blue);
         Make.Add<Rigidbody2D>(kart, b => { b.gravityScale = 0; b.angularDrag = 8; });
         Make.Add<BoxCollider2D>(kart, c => c.size = new Vector2(1, 1.6f));
-        Make.Audio(kart, "engine", 2).loop = true;
-        Make.Audio(kart, "tyres", 2).loop = true;
+        Make.Loop(kart, "engine", 2, 1);
+        Make.Loop(kart, "tyres", 2, 0);
         Make.Add<Animator>(kart);
         GameObject driver = Make.Go("Driver", kart.transform);
         return Make.Add<RacerControl>(kart, c =>
