@@ -49,8 +49,9 @@ public class BirdAdventureTests
     public void GemsTakenInOrderAndAllCratesCountedRevealTheirStarsAndAGemTimingOutResetsTheRace()
     {
         Runner r = Helpers.Launch("scene:FlapperPrototype", "0 P1Found true", "0 connect");
-        r.RunUntil(0.5f);
         FlapperRaceCourse race = Object.FindObjectOfType<FlapperRaceCourse>();
+        race.gems[2].timerImage = null; // a gem without a timer image, hidden by the race
+        r.RunUntil(0.5f);
         Assert.False(race.star.gameObject.activeSelf);
 
         Put("Gem0");

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -33,9 +34,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void MenuHighlightGivesUpOnAPanelWithNoInteractableButton()
+    {
+        Runner r = Helpers.Launch("scene:MainMenu");
+        foreach (Button b in GameObject.Find("Games").GetComponentsInChildren<Button>()) b.interactable = false;
+        Assert.True(Task.Run(() => r.RunUntil(2.5f)).Wait(20000)); // the game goes on
+        Assert.Equal(2.5f, Time.realtimeSinceStartup, 1);
+    }
+
+    [Fact]
     public void LevelButtonShowsTheCoinsOnlyWhileNotInteractable()
     {
         Runner r = Helpers.Launch("scene:MainMenu");
+        Button exit = GameObject.Find("Exit").GetComponent<Button>();
+        exit.transform.Find("UnlockText").name = "Label"; // a button without unlock text
         r.RunUntil(0.1f);
         Button locked = GameObject.Find("Astro Bootle").GetComponent<Button>();
         Assert.Equal("300", locked.transform.Find("UnlockText").GetComponent<Text>().text);
@@ -44,6 +56,9 @@ public class MenuTests
         r.RunUntil(0.2f);
         Assert.False(locked.transform.Find("UnlockText").gameObject.activeSelf);
         Assert.True(locked.transform.Find("Text").GetComponent<Text>().enabled);
+        exit.interactable = false;
+        r.RunUntil(0.3f);
+        Assert.False(exit.transform.Find("Text").GetComponent<Text>().enabled);
     }
 
     [Fact]
@@ -77,8 +92,7 @@ public class MenuTests
         Assert.Equal(1234, GameDataManager.instance.gameData.hiScore1P);
         Assert.True(GameDataManager.instance.gameData.unlocked1P[3]);
 
-        r.Client.P1ProfileID = 8;
-        GameDataManager.instance.gameData = new GameData();
+        r.Client.P1ProfileID = 8; // a new player: no save file
         GameDataManager.instance.LoadGame("menu");
         Assert.Equal(0, GameDataManager.instance.gameData.hiScore1P);
     }

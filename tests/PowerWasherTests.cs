@@ -117,6 +117,13 @@ public class PowerWasherTests
         MoveHand(r, bootle.transform.position);
         Assert.False(bootle.visible);
         Assert.Equal(Vector3.zero, bootle.transform.localScale);
+        Transform hand = GameObject.Find("Hand").transform;
+        bootle.ApparateBootle(hand.position + new Vector3(400, 0, 0)); // made to reappear beside the hand
+        Engine.Step();
+        Assert.True(bootle.visible);
+        bootle.transform.position = hand.position;
+        Engine.Step();
+        Assert.False(bootle.visible); // touched again: captured again
         r.RunUntil(Time.realtimeSinceStartup + 2);
         Assert.False(bootle.gameObject.activeSelf);
         Assert.True(m.bootle2Controller.visible);

@@ -42,6 +42,23 @@ public class RacerTests
     }
 
     [Fact]
+    public void LaterChunksGiveEachPropACellAndEachMovingObstacleARowOfItsOwn()
+    {
+        Runner r = Helpers.Launch("BOOTLE_KART", "0 P1Found true", "0.5 connect");
+        r.RunUntil(1);
+        Transform kart = Object.FindObjectOfType<RacerControl>().transform;
+        for (int row = 10; row < 90; row += 8) // past each threshold a chunk of eight rows is made
+        {
+            kart.position = new Vector3(100, row * 20 + 1, 0); // beside the track
+            Engine.Step();
+        }
+        Transform[] props = Object.FindObjectsOfType<Collider2D>().Select(c => c.transform).Where(t => t != kart).ToArray();
+        Assert.Equal(props.Length, props.Select(p => p.position).Distinct().Count());
+        foreach (Transform moving in props.Where(p => p.name.StartsWith("Moving"))) // boosts come after, into any free cell
+            Assert.Single(props, p => p.position.y == moving.position.y && p.name != "Boost");
+    }
+
+    [Fact]
     public void TwoPlayersBoostHelpsTheTrailingCarAndTheFirstOverTheLineWins()
     {
         Runner r = Helpers.Launch("BOOTLE_KART", Input("racer-2p.txt"));

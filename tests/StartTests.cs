@@ -86,7 +86,7 @@ public class StartTests
     [Fact]
     public void SpaceResumesAndASecondPlayerLostPausesInTwoPlayerGames()
     {
-        Runner r = StartPaused(false, "3 P1Found true", "5 key space", "5.1 up space", "5.5 key space", "5.6 up space"); // Space is read every other frame
+        Runner r = StartPaused(false, "3 P1Found true", "5 key space", "5.1 up space");
         r.RunUntil(8);
         Assert.False(Object.FindObjectOfType<Pauser>().paused);
 

@@ -439,7 +439,7 @@ public class KinectData : MonoBehaviour
 		}
 
 		if (shoulderFlexionMax <= 0) {
-			shoulderFlexionMax = 90;
+			shoulderFlexionMax = 180;
 		}
 
 		return normShoulderFlexion/shoulderFlexionMax;

@@ -57,6 +57,7 @@ namespace UnityEngine
     public class FixedJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
+        public Vector2 anchor;
         public bool autoConfigureConnectedAnchor = true;
         internal bool configured;
         internal Vector3 offset;

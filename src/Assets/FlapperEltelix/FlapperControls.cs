@@ -83,7 +83,7 @@ public class FlapperControls : MonoBehaviour
 		if(rb2d.velocity.magnitude < 0.3f)
 		{
 			restTimer += Time.deltaTime;	
-			if(restTimer > 5f)
+			if(restTimer > 5f && !paused)
 			{
 				KinectData.instance.PauseGame();
 				paused = true;

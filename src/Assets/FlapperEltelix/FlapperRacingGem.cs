@@ -57,7 +57,10 @@ public class FlapperRacingGem : MonoBehaviour
 		if(!flag)
 		{
 			transform.GetComponent<SpriteRenderer>().color = Color.clear;
-			timerImage.fillAmount = 0;
+			if(timerImage)
+			{
+				timerImage.fillAmount = 0;
+			}
 		}	
 		else
 		{

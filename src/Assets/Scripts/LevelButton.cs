@@ -21,13 +21,17 @@ public class LevelButton : MonoBehaviour {
 
     private void Update() {
         if (GetComponent<Button>().interactable) {
-            coinText.text = string.Empty;
             levelText.enabled = true;
-            coinText.gameObject.SetActive(false);
+            if (coinText) {
+                coinText.text = string.Empty;
+                coinText.gameObject.SetActive(false);
+            }
         } else {
-            coinText.text = coins.ToString();
-            coinText.gameObject.SetActive(true);
             levelText.enabled = false;
+            if (coinText) {
+                coinText.text = coins.ToString();
+                coinText.gameObject.SetActive(true);
+            }
         }
     }
 

@@ -49,6 +49,7 @@ public class MainMenu : MonoBehaviour {
             if (Time.time - time > delay && !armUp) {
                 // Find next item
                 bool searching = false;
+                int tries = 0;
                 do {
                     selection = (selection + 1) % panels[currentPanel].childCount;
                     searching = false;
@@ -58,7 +59,7 @@ public class MainMenu : MonoBehaviour {
                     } else if (!b.interactable) {
                         searching = true;
                     }
-                } while (searching);
+                } while (searching && ++tries < panels[currentPanel].childCount);
 
                 HighlightSelection();
                 time = Time.time;

@@ -356,7 +356,7 @@ public class RacerControl : MonoBehaviour
 
 	public void Damage(int amount)
 	{
-        if (healthOn == true)
+        if (healthOn == true && health > 0)
         {
             health -= amount;
 

@@ -96,7 +96,10 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 		for (int i = 0; i < number; i++)
 		{
             int x = 0, y = 0;
-			GetOpenPosition(out x, out y, sameRow);
+			if (!GetOpenPosition(out x, out y, sameRow))
+			{
+				continue;
+			}
 			grid[x, y] = 1;
 
 			Vector2 pos = origin + new Vector2(x * cellSize, (startY + y) * spacing);
@@ -108,7 +111,7 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 		}
 	}
 
-	void GetOpenPosition(out int x, out int y, bool sameRow)
+	bool GetOpenPosition(out int x, out int y, bool sameRow)
 	{
 		int maxTries = 2000;
 		int i = 0;
@@ -143,5 +146,6 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 		{
 			Debug.Log("Fail");
 		}
+		return !success;
 	}
 }

@@ -65,5 +65,8 @@ public class GameDataManager : MonoBehaviour {
 
             Debug.Log("Success!");
         }
+        else {
+            gameData = new GameData();
+        }
     }
 }

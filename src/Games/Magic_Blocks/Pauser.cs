@@ -217,7 +217,7 @@ public class Pauser : MonoBehaviour {
                     _handRaised = true;
                 }
             }
-            else {
+            else if (!Input.GetKeyDown(KeyCode.Space)) {
                 yield return null;
             }
 

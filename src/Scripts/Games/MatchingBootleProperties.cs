@@ -40,6 +40,7 @@ public class MatchingBootleProperties : MonoBehaviour {
 		{
 			this.a += Time.deltaTime * Mathf.PI * 140;
 			v = 0.0f;
+			this.swipeSfx.volume = v;
 
 			this.transform.localRotation = Quaternion.Euler(0, 0, a);
 

@@ -168,6 +168,7 @@ public class BlockFillLogic : MonoBehaviour {
 			Color chosenColour = KinectData.instance.GetColourInHandL(playerNum);
 			if (!KinectData.instance.GetRightHanded(playerNum)) {
 				chosenColour = KinectData.instance.GetColourInHandR(playerNum);
+				handString = "right";
 			} else {
 				handString = "left";
 			}
@@ -467,7 +468,7 @@ public class BlockFillLogic : MonoBehaviour {
 			c = Color.blue;
 		} 
 		if (color == 2) {
-			c = Color.yellow;
+			c = cellColors[2];
 		} 
 		if (color == 3) {
 			c = Color.green;

@@ -106,6 +106,7 @@ public class BlockShooterBubble : MonoBehaviour {
 		joint.connectedBody = otherBsb.transform.GetComponent<Rigidbody2D>();
 		Vector2 dif = otherBsb.transform.position - transform.position;
 		joint.autoConfigureConnectedAnchor = false;
+		joint.anchor = dif;
 		attached = true;
 		otherBsb.attached = true;
 		AddConnected(otherBsb);
@@ -125,7 +126,7 @@ public class BlockShooterBubble : MonoBehaviour {
 			++balloonNum;
 			
 			foreach (BlockShooterBubble taggedBsb in connected) {
-				if (taggedBsb.sr && sr && taggedBsb.color == color) {
+				if (taggedBsb.sr && sr && ColoursEqual(taggedBsb.color, color)) {
 					taggedBsb.DestroyBubble();
 				}
 			}

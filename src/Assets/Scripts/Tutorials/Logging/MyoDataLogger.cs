@@ -43,7 +43,7 @@ public class MyoDataLogger
     /// <param name="data">The data.</param>
     public void LogData(string data)
     {
-        if (loggingEnabled) this.logFile.WriteLine(data);
+        if (loggingEnabled && this.logFile != null) this.logFile.WriteLine(data);
     }
 
     /// <summary>

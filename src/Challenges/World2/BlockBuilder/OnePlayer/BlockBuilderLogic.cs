@@ -184,7 +184,7 @@ public class BlockBuilderLogic : MonoBehaviour {
 
     void SetTimeText() {
         int minutes = Mathf.FloorToInt(timer / 60F);
-        int seconds = Mathf.RoundToInt(timer % 60F);
+        int seconds = Mathf.FloorToInt(timer % 60F);
 
         timerText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
     }

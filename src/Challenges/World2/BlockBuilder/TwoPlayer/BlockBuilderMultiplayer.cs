@@ -120,6 +120,11 @@ public class BlockBuilderMultiplayer : MonoBehaviour {
 
             GlobalLogger.logger.Log(string.Format("Game over. Player 2 wins! Score: P1: {0} P2: {1}", score[0], score[1]));
         }
+        else if (score[1] == score[0]) {
+            finalScoreText.text = "It's a Tie!";
+
+            GlobalLogger.logger.Log(string.Format("Game over. It's a tie! Score: P1: {0} P2: {1}", score[0], score[1]));
+        }
         else {
             GlobalLogger.logger.Log(string.Format("Game over. Player 1 wins! Score: P1: {0} P2: {1}", score[0], score[1]));
         }
@@ -205,7 +210,7 @@ public class BlockBuilderMultiplayer : MonoBehaviour {
 
     void SetTimeText() {
         int minutes = Mathf.FloorToInt(timer / 60F);
-        int seconds = Mathf.RoundToInt(timer % 60F);
+        int seconds = Mathf.FloorToInt(timer % 60F);
 
         timerText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
     }

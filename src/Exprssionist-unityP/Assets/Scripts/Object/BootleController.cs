@@ -43,6 +43,7 @@ public class BootleController : MonoBehaviour {
     public bool visible { get; private set; }
 
     private Coroutine _gigglingCoroutine;
+    private Coroutine _blinkingCoroutine;
 
     /*---------- Private Functions -----------*/
     void Awake(){
@@ -77,7 +78,11 @@ public class BootleController : MonoBehaviour {
     public void StartBlinking() {
         if (!blinking) {
             blinking = true;
-            StartCoroutine(AnimateBlinking());
+            if (_blinkingCoroutine != null)
+            {
+                StopCoroutine(_blinkingCoroutine);
+            }
+            _blinkingCoroutine = StartCoroutine(AnimateBlinking());
         }
     }
 
@@ -238,6 +243,7 @@ public class BootleController : MonoBehaviour {
         Vector3 scale = Vector3.one;
         gameObject.transform.localScale = scale;
         visible = true;
+        _captured = false;
     }
 
 

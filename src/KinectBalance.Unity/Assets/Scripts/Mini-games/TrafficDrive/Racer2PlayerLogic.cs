@@ -181,12 +181,14 @@ public class Racer2PlayerLogic : MonoBehaviour {
 
 		if (distance < 0) {
 			playerControl[0].additionalSpeed = -speedUp;
+			playerControl[1].additionalSpeed = 0;
 			playerControl [0].position = 2;
 			playerControl [1].position = 1;
 		}
 
 		if (distance > 0) {
 			playerControl[1].additionalSpeed = speedUp;
+			playerControl[0].additionalSpeed = 0;
 			playerControl [0].position = 1;
 			playerControl [1].position = 2;
 		}
