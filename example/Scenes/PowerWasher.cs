@@ -117,6 +117,8 @@ public static partial class Scenes
         Texture2D t = new Texture2D(size, size, TextureFormat.Alpha8, false);
         byte[] data = t.GetRawTextureData();
         for (int i = 0; i < data.Length; i++) data[i] = 255;
+        t.LoadRawTextureData(data);
+        t.Apply();
         return t;
     }
 
