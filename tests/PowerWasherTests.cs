@@ -44,7 +44,7 @@ public class PowerWasherTests
 
     static string State(PowerWasherSceneManager m) { return Helpers.Get<object>(m, "_calibrationState").ToString(); }
 
-    static bool Cleaned(PowerWasherSceneManager m) { return Helpers.Get<bool>(m, "_firstWindowedCleaned"); }
+    static bool Cleaned(PowerWasherSceneManager m) { return Helpers.Get<bool>(m, "_firstWindowCleaned"); }
 
     [Fact]
     public void TheFirstHandIsTheOneMovingAboveTheMidSpine()

@@ -1060,7 +1060,7 @@ public class KinectData : MonoBehaviour
         Vector2 b2 = new Vector2(block.RealWorldPositon.x, block.RealWorldPositon.z);
         float min = float.MaxValue;
         BlockStack checkBlockStack = null;
-        bool newStackNeeded = false;
+        bool stackFound = false;
 		for (int i = 0; i < stacks.Count; i++)
 		{
             //Check the 'base' block of each stack
@@ -1072,10 +1072,10 @@ public class KinectData : MonoBehaviour
             {
                 min = dist;
                 checkBlockStack = stacks[i];
-                newStackNeeded = true;
+                stackFound = true;
             }
         }
-        if (newStackNeeded)
+        if (stackFound)
         {
             //This block belongs in a stack, put it in the correct place based on its BW
             InsertBlockInStack(checkBlockStack, block, colour);

@@ -58,8 +58,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            Type tt = Array.Find(components, t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
-            Component tr = (Component)Activator.CreateInstance(tt);
+            Type transformType = Array.Find(components, t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
+            Component tr = (Component)Activator.CreateInstance(transformType);
             tr.gameObject = this;
             this.components.Add(tr);
             Engine.Register(this);

@@ -117,10 +117,10 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 		int i = 0;
 		x = UnityEngine.Random.Range(0, trackWidth);
 		y = UnityEngine.Random.Range(0, chunkSize);
-		bool success = true;
-		while(success && i < maxTries)
+		bool occupied = true;
+		while(occupied && i < maxTries)
 		{
-			success = false;
+			occupied = false;
 			i++;
 			x = UnityEngine.Random.Range(0, trackWidth);
 			y = UnityEngine.Random.Range(0, chunkSize);
@@ -130,7 +130,7 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 				{
 					if(grid[j, y] > 0)
 					{
-						success = true;
+						occupied = true;
 					}
 				}
 			}
@@ -138,14 +138,14 @@ public class RacerInfiniteGenerator : MonoBehaviour {
 			{
 				 if (grid[x, y] > 0)
 				{
-					success = true;
+					occupied = true;
 				}
 			}
 		}
-		if (success)
+		if (occupied)
 		{
 			Debug.Log("Fail");
 		}
-		return !success;
+		return !occupied;
 	}
 }

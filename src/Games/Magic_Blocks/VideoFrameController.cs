@@ -60,15 +60,15 @@ public class VideoFrameController : MonoBehaviour{
     private IEnumerator DoPausedShrink() {
         float elapsedTime = 0;
         float startTime = Time.realtimeSinceStartup;
-        float enlargeTime = 1f;
+        float shrinkTime = 1f;
 
         Vector3 startPos = transform.localPosition;
         Vector3 startScale = transform.localScale;
 
-        while (elapsedTime < enlargeTime && animating) {
-            elapsedTime = Mathf.Min(Time.realtimeSinceStartup - startTime, enlargeTime);
-            transform.localPosition = Vector3.Lerp(startPos, SmallPosition, elapsedTime / enlargeTime);
-            transform.localScale = Vector3.Lerp(startScale, SmallScale, elapsedTime / enlargeTime);
+        while (elapsedTime < shrinkTime && animating) {
+            elapsedTime = Mathf.Min(Time.realtimeSinceStartup - startTime, shrinkTime);
+            transform.localPosition = Vector3.Lerp(startPos, SmallPosition, elapsedTime / shrinkTime);
+            transform.localScale = Vector3.Lerp(startScale, SmallScale, elapsedTime / shrinkTime);
 
             yield return null;
         }

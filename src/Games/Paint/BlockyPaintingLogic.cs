@@ -109,9 +109,9 @@ public class BlockyPaintingLogic : MonoBehaviour {
 
         brushIndicator.GetComponent<SpriteRenderer>().color = colour;
 
-        float s2 = Mathf.Min(1, Mathf.Abs(dif.z) / 0.4f);
-        s2 = Mathf.Clamp(s2, 0, 2);
+        float indicatorScale = Mathf.Min(1, Mathf.Abs(dif.z) / 0.4f);
+        indicatorScale = Mathf.Clamp(indicatorScale, 0, 2);
         brush.position = smoothPos;
-        brushIndicator.localScale = Vector3.one * s2;
+        brushIndicator.localScale = Vector3.one * indicatorScale;
     }
 }

@@ -7,7 +7,7 @@ public class MatchingBootleProperties : MonoBehaviour {
 	public float maxAcc = 1f;
 	public float damping = 0.9f;
 
-	private float a;
+	private float angle;
 
 	private Vector2 bootleVel = Vector2.zero;
 
@@ -20,8 +20,8 @@ public class MatchingBootleProperties : MonoBehaviour {
 
 	void Update () {
 
-		float v = Mathf.Clamp(this.bootleVel.magnitude*0.07f, 0.0f, 1.0f) * 0.3f;
-		this.swipeSfx.volume = v;
+		float volume = Mathf.Clamp(this.bootleVel.magnitude*0.07f, 0.0f, 1.0f) * 0.3f;
+		this.swipeSfx.volume = volume;
 
 		if(this.control)
 		{
@@ -38,11 +38,11 @@ public class MatchingBootleProperties : MonoBehaviour {
 		}
 		else
 		{
-			this.a += Time.deltaTime * Mathf.PI * 140;
-			v = 0.0f;
-			this.swipeSfx.volume = v;
+			this.angle += Time.deltaTime * Mathf.PI * 140;
+			volume = 0.0f;
+			this.swipeSfx.volume = volume;
 
-			this.transform.localRotation = Quaternion.Euler(0, 0, a);
+			this.transform.localRotation = Quaternion.Euler(0, 0, angle);
 
 			bootleVel -= 30 * Vector2.up * Time.deltaTime;
 			transform.position += (Vector3)bootleVel * Time.deltaTime;

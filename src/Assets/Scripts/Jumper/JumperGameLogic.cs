@@ -192,12 +192,12 @@ public class JumperGameLogic : MonoBehaviour
 		this.Light.sprite = LightOnSprites[0];
 		this.LightGroup.SetActive(true);
 		
-		Vector2 a = Camera.main.transform.position;
-		a.y -= 5.3f;
+		Vector2 platformPos = Camera.main.transform.position;
+		platformPos.y -= 5.3f;
 
-		StartCoroutine(StopTrackingWhen(a.y + 3.5f));
+		StartCoroutine(StopTrackingWhen(platformPos.y + 3.5f));
 
-		Instantiate(this.LevelPlatform, a, Quaternion.identity);
+		Instantiate(this.LevelPlatform, platformPos, Quaternion.identity);
 	}
 
 	IEnumerator StopTrackingWhen(float y)

@@ -43,7 +43,7 @@ public class PowerWasherSceneManager : MonoBehaviour
 	bool _enableDebug = false;
 	GlobalLogger _logger;
 
-	bool _firstWindowedCleaned;
+	bool _firstWindowCleaned;
 	CalibrationState _calibrationState;
 	bool _rightHandActive;
 	float _timeToSwitchHands;
@@ -79,7 +79,7 @@ public class PowerWasherSceneManager : MonoBehaviour
 	#region Unity Methods
 	void Awake()
 	{
-		_firstWindowedCleaned 	= false;
+		_firstWindowCleaned 	= false;
 		_calibrationState 		= CalibrationState.Idle;
 		_rightHandActive 		= false;
 		_timeToSwitchHands 		= 3f; 
@@ -381,9 +381,9 @@ public class PowerWasherSceneManager : MonoBehaviour
 			yield return null;
 		}
 
-		if (!_firstWindowedCleaned) 
+		if (!_firstWindowCleaned) 
 		{
-			_firstWindowedCleaned = true;		
+			_firstWindowCleaned = true;		
 			StartCoroutine (FirstWindowCleaned ());
 		} 
 		else 

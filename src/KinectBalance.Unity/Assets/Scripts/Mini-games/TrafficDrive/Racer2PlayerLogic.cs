@@ -212,14 +212,14 @@ public class Racer2PlayerLogic : MonoBehaviour {
 
 	}//End UpdateCamera
 
-	void UpdateTrackProgress(int playerNum)
+	void UpdateTrackProgress(int playerIndex)
 	{
 		float barHeight = trackProgress.rectTransform.rect.height;
 		float totalTrackDistance = finishLine.position.y;
-		float playerProgress = Mathf.Clamp( player[playerNum].position.y / totalTrackDistance, 0f, 1f );
+		float playerProgress = Mathf.Clamp( player[playerIndex].position.y / totalTrackDistance, 0f, 1f );
 
 		float playerIconOffset = (-0.5f + playerProgress) * barHeight;
-		racerIcon[playerNum].transform.localPosition = new Vector2( 0f, playerIconOffset );
+		racerIcon[playerIndex].transform.localPosition = new Vector2( 0f, playerIconOffset );
 	}//End UpdateTrackProgress
 
 	void ShowText( Text text, bool flag )
