@@ -7,7 +7,7 @@ public class BlockyTests
 {
     static BlockyDefenderEnemy Enemy(BlockyDefenderControls c, float y, int colour)
     {
-        BlockyDefenderEnemy e = ((Transform)Object.Instantiate(c.enemy, new Vector3(0, y, 0), Quaternion.identity)).GetComponent<BlockyDefenderEnemy>();
+        BlockyDefenderEnemy e = Object.Instantiate(c.enemy, new Vector3(0, y, 0), Quaternion.identity).GetComponent<BlockyDefenderEnemy>();
         e.SetColour(colour);
         return e;
     }

@@ -37,8 +37,7 @@ public static class Make
     /// <summary>A clip of the given length (silence: nothing is heard).</summary>
     public static AudioClip Clip(string name, float seconds = 1)
     {
-        AudioClip c = AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
-        return c;
+        return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
 
     /// <summary>An AudioSource that does not play on awake, with a clip of the given length.</summary>

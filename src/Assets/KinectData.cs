@@ -835,16 +835,12 @@ public class KinectData : MonoBehaviour
 		kinect.BlobDistanceFromBody = blobDistanceFromBody;
 		kinect.BlobDistanceFromShoulder = blobDistanceFromShoulder;
 
-        Color c = new Color(1.0f, 0.0f, 0.0f); // Red
-        redProfile = new ColourProfile(c);
-        Color c1 = new Color(0.0f, 1.0f, 0f); // Green
-        greenProfile = new ColourProfile(c1);
+        redProfile = new ColourProfile(new Color(1.0f, 0.0f, 0.0f)); // Red
+        greenProfile = new ColourProfile(new Color(0.0f, 1.0f, 0f)); // Green
         greenProfile.maxDistance = 9500;
-        Color c2 = new Color(0.0f, 0.0f, 1f); // Blue
-        blueProfile = new ColourProfile(c2);
+        blueProfile = new ColourProfile(new Color(0.0f, 0.0f, 1f)); // Blue
         blueProfile.maxDistance = 11000;
-        Color c3 = new Color(1.0f, 1.0f, 0.0f); // Yellow
-		yellowProfile = new ColourProfile(c3);
+		yellowProfile = new ColourProfile(new Color(1.0f, 1.0f, 0.0f)); // Yellow
 
 		kinect.AddColourProfile(redProfile);
 		kinect.AddColourProfile(greenProfile);

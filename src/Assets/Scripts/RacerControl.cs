@@ -197,7 +197,7 @@ public class RacerControl : MonoBehaviour
 			lateralAcc = 0;
 			acc *= 0.1f;
 		}
-		force = dir * acc + (Vector2)Vector2.right * lateralAcc;
+		force = dir * acc + Vector2.right * lateralAcc;
 
 		rb2d.AddForce(force);
 

@@ -81,7 +81,7 @@ public class BlockFillLogic : MonoBehaviour {
 
 		for (int i = 0; i < gridSize; i++) {
 			for (int j = 0; j < gridSize; j++) {
-				grid[i, j] = (int)Random.Range(0, 4);
+				grid[i, j] = Random.Range(0, 4);
 			}
 		}
 

@@ -221,8 +221,7 @@ public class BootleController : MonoBehaviour {
     public void HappyEffect()
     {
             Quaternion rot = Quaternion.identity;
-            Vector3 euler = new Vector3(-90.0f, 0.0f, 0.0f);
-            rot.eulerAngles = euler;
+            rot.eulerAngles = new Vector3(-90.0f, 0.0f, 0.0f);
 
             BoxCollider2D boxCollider = gameObject.GetComponentInChildren<BoxCollider2D>();
             float boxHeight = boxCollider.size.y / 2;
@@ -240,8 +239,7 @@ public class BootleController : MonoBehaviour {
         SmokeEffect();
 
         // Make bootle visible again
-        Vector3 scale = Vector3.one;
-        gameObject.transform.localScale = scale;
+        gameObject.transform.localScale = Vector3.one;
         visible = true;
         _captured = false;
     }
@@ -250,8 +248,7 @@ public class BootleController : MonoBehaviour {
     void SmokeEffect()
     { 
         Quaternion rot = Quaternion.identity;
-        Vector3 euler = new Vector3(-90.0f, 0.0f, 0.0f);
-        rot.eulerAngles = euler;
+        rot.eulerAngles = new Vector3(-90.0f, 0.0f, 0.0f);
 
         Vector3 bootlePos = gameObject.transform.position;
         bootlePos.z -= 10.0f;
@@ -415,8 +412,7 @@ public class BootleController : MonoBehaviour {
         SmokeEffect();
 
         // Shrink bootle
-        Vector3 scale = Vector3.zero;
-        gameObject.transform.localScale = scale;
+        gameObject.transform.localScale = Vector3.zero;
         visible = false;
 
         // Ouch SFX

@@ -402,8 +402,7 @@ public class PowerWasherSceneManager : MonoBehaviour
 
 		yield return StartCoroutine (ShowObject(sponge, false));
 
-		Vector3 spongePos = new Vector3 (0f, -454, -2);
-		sponge.transform.position = spongePos;
+		sponge.transform.position = new Vector3 (0f, -454, -2);
 
 		while (botleyController.speaking) 
 		{
@@ -442,8 +441,7 @@ public class PowerWasherSceneManager : MonoBehaviour
 
 		yield return StartCoroutine( ShowObject( hand, false ) );
 			
-		Vector3 handPos = new Vector3 (0f, -454, -2);
-		hand.transform.position = handPos;
+		hand.transform.position = new Vector3 (0f, -454, -2);
 
 		bootle1Controller.gameObject.SetActive (false);
 			
@@ -543,8 +541,7 @@ public class PowerWasherSceneManager : MonoBehaviour
 
 		yield return StartCoroutine( ShowObject( hand, false ) );
 
-		Vector3 handPos = new Vector3 (0f, -454, -2);
-		hand.transform.position = handPos;
+		hand.transform.position = new Vector3 (0f, -454, -2);
 
 		bootle2Controller.gameObject.SetActive (false);
 

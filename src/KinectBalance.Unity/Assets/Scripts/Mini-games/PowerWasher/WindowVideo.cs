@@ -26,7 +26,6 @@ public class WindowVideo : MonoBehaviour
 		if (_playerViewRenderer == null)
 			return;
 
-		Texture playerViewTexture = _playerViewRenderer.material.mainTexture;
-		_renderer.material.mainTexture = playerViewTexture;
+		_renderer.material.mainTexture = _playerViewRenderer.material.mainTexture;
 	}//End Update
 }//End WindowVideo
