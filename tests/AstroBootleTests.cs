@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 11: Astro Bootle
+// Astro Bootle
 public class AstroBootleTests
 {
     [Fact]

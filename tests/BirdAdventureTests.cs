@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 16: Bird Adventure (Flapper*)
+// Bird Adventure (Flapper*)
 public class BirdAdventureTests
 {
     static readonly string[] Start = { "0 P1Found true", "0 P1ProfileID 7", "0.5 connect" };

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 (Blocky Defender), 23 (Blocky Maze), 24 (Blocky Painting), 25 (maze walker)
+// Blocky Defender, Blocky Maze, Blocky Painting, the maze walker
 public class BlockyTests
 {
     static BlockyDefenderEnemy Enemy(BlockyDefenderControls c, float y, int colour)

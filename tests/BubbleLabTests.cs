@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 10: Bubble Lab
+// Bubble Lab
 public class BubbleLabTests
 {
     const string Down = "P1AbsLHand -0.2 1.0 1.8", Up = "P1AbsLHand -0.2 1.7 1.8";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static System.FormattableString;
 
-// Job 9: Colour Fill (BlockFillLogic, BlockFillCell)
+// Colour Fill (BlockFillLogic, BlockFillCell)
 public class ColourFillTests
 {
     // a right-handed player: the left hand is read; raised over the shoulder (y 1.4), lowered below 1.3

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 12: Jetpack Bootle
+// Jetpack Bootle
 public class JetpackTests
 {
     // The left arm (right-handed player) up past 0.75 of its flexion maximum over the bottom obstacles (seed 1:

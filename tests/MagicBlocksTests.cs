@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 17 (Magic Blocks 1P), 18 (2P), 19 (invention challenge), 5 (block stacks); targets from seed 1
+// Magic Blocks 1P and 2P, the invention challenge, block stacks; targets from seed 1
 public class MagicBlocksTests
 {
     static readonly string[] Target1 = { "4 block 1 blue 0 0.1 1.5 2", "4 block 1 green 0.02 0.3 1.5" }; // blue, blue, green

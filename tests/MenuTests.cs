@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2 (main menu), 4 (player progress), 8 (text resources), 26 (avatar and hover)
+// Main menu, player progress, text resources, avatar and hover
 public class MenuTests
 {
     static string Selected() { return EventSystem.current.currentSelectedGameObject.name; }

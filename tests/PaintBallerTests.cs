@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 20: Paint Baller
+// Paint Baller
 public class PaintBallerTests
 {
     // Shoulders at rest, max reach 0.6: a hand 0.6 m off its shoulder is the screen's edge (orthographic size 5)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 21: Power Washer
+// Power Washer
 public class PowerWasherTests
 {
     static string[] InputFile(string name)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 (Bootle Kart 1P), 14 (2P), 15 (Racer track)
+// Bootle Kart 1P and 2P, the Racer track
 public class RacerTests
 {
     static string[] Input(string file)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1 (launch), 3 (pause), 5 (body queries), 6 (event log), 7 (sound)
+// Launch, pause, body queries, event log, sound
 public class StartTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The Blocky games (jobs 22-25): Defender, Maze, Painting and the maze walker
+// The Blocky games: Defender, Maze, Painting and the maze walker
 public static partial class Scenes
 {
     public static void BlockyDefender()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Job 10: Bubble Lab (BUBBLE_LAB)
+// Bubble Lab (BUBBLE_LAB)
 public static partial class Scenes
 {
     /// <summary>Bubble Lab: bubbles float up to a sticky ceiling between walls; the cannon fires the colour held up.</summary>

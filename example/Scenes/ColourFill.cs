@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>Colour Fill (job 9): BlockFillLogic with its cell prefab, texts, animators, arrows and sounds.</summary>
+    /// <summary>Colour Fill: BlockFillLogic with its cell prefab, texts, animators, arrows and sounds.</summary>
     public static void BlockFillPrototype()
     {
         GameObject cell = Make.Go("Cell");

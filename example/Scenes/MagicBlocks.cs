@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Magic Blocks (jobs 17, 18, 19): per player the built stack (BlockBuilderControls) and the target (BlockBuilderTargetStack)
+// Magic Blocks: per player the built stack (BlockBuilderControls) and the target (BlockBuilderTargetStack)
 public static partial class Scenes
 {
     public static void BlockBuilder()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>Power Washer (job 21): Botley, the painted window, the sponge, the hand, two bootles and two painters, in screen units.</summary>
+    /// <summary>Power Washer: Botley, the painted window, the sponge, the hand, two bootles and two painters, in screen units.</summary>
     public static void PowerWasher()
     {
         GameObject botley = Make.Go("Botley", null, -750, -300);
